@@ -72,7 +72,7 @@ public class CachedAssemblyCatalog : ComposablePartCatalog
 
     private static unsafe ComposablePartDefinition BuildPart(IntPtr builder)
     {
-        return ((delegate*<ComposablePartDefinition>)(void*)builder)();
+        return ((delegate*<ComposablePartDefinition>)builder)();
     }
 
     private ComposablePartDefinition CreatePartDefinition(IDictionary<string, object> metadata, Func<ComposablePartDefinition, IEnumerable<ImportDefinition>> importer, Func<ComposablePartDefinition, IEnumerable<ExportDefinition>> exporter)

@@ -136,8 +136,8 @@ public static class CachingStub0
         // the raw pointer back to the exact signature it was taken with; a pointer to a method of
         // any other shape would be called with the wrong arguments.
         return PartDefinitionFactory(metadata,
-            (importsFactory != IntPtr.Zero) ? (Func<ComposablePartDefinition, IEnumerable<ImportDefinition>>)(part => ((delegate*<ComposablePartDefinition, IEnumerable<ImportDefinition>>)(void*)importsFactory)(part)) : null,
-            (exportsFactory != IntPtr.Zero) ? (Func<ComposablePartDefinition, IEnumerable<ExportDefinition>>)(part => ((delegate*<ComposablePartDefinition, IEnumerable<ExportDefinition>>)(void*)exportsFactory)(part)) : null);
+            (importsFactory != IntPtr.Zero) ? (Func<ComposablePartDefinition, IEnumerable<ImportDefinition>>)(part => ((delegate*<ComposablePartDefinition, IEnumerable<ImportDefinition>>)importsFactory)(part)) : null,
+            (exportsFactory != IntPtr.Zero) ? (Func<ComposablePartDefinition, IEnumerable<ExportDefinition>>)(part => ((delegate*<ComposablePartDefinition, IEnumerable<ExportDefinition>>)exportsFactory)(part)) : null);
     }
     /// <summary>
     /// The nested Assembly dictionary records the library's location, time stamp and full name.
@@ -154,8 +154,8 @@ public static class CachingStub0
         // part builders. Parts are built only when their pointer is invoked, not when the index is
         // read. The key must match the ContractName in that part's export, or a lookup by contract
         // will miss it.
-        dictionary.Add("NationalInstruments.Controls.IVisualRenderer", new IntPtr[] { (IntPtr)(void*)(delegate*<ComposablePartDefinition>)&PartDefinitions0.CreateVisualRendererPart });
-        dictionary.Add("NationalInstruments.FeatureToggles.IFeatureTogglesProvider", new IntPtr[] { (IntPtr)(void*)(delegate*<ComposablePartDefinition>)&PartDefinitions0.CreateFeatureTogglesPart });
+        dictionary.Add("NationalInstruments.Controls.IVisualRenderer", new IntPtr[] { (IntPtr)(delegate*<ComposablePartDefinition>)&PartDefinitions0.CreateVisualRendererPart });
+        dictionary.Add("NationalInstruments.FeatureToggles.IFeatureTogglesProvider", new IntPtr[] { (IntPtr)(delegate*<ComposablePartDefinition>)&PartDefinitions0.CreateFeatureTogglesPart });
         return dictionary;
     }
     /// <summary>
@@ -174,13 +174,13 @@ public static class PartDefinitions0
         // The Shared policy in the part metadata gives one instance per container. The PartType
         // number and the export's Accessors number are equal, and the two must be changed
         // together.
-        return CachingStub0.CreatePartDefinition(StandardDictionaryGeneratorStub.CreateDictionary2("Metadata", StandardDictionaryGeneratorStub.CreateDictionary1("System.ComponentModel.Composition.CreationPolicy", CreationPolicy.Shared), "PartType", 33554567), IntPtr.Zero, (IntPtr)(void*)(delegate*<ComposablePartDefinition, IEnumerable<ExportDefinition>>)&ExportsDefinitions0.CreateVisualRendererExports);
+        return CachingStub0.CreatePartDefinition(StandardDictionaryGeneratorStub.CreateDictionary2("Metadata", StandardDictionaryGeneratorStub.CreateDictionary1("System.ComponentModel.Composition.CreationPolicy", CreationPolicy.Shared), "PartType", 33554567), IntPtr.Zero, (IntPtr)(delegate*<ComposablePartDefinition, IEnumerable<ExportDefinition>>)&ExportsDefinitions0.CreateVisualRendererExports);
     }
     public unsafe static ComposablePartDefinition CreateFeatureTogglesPart()
     {
         // No creation policy is given here, unlike the renderer part, so the container's default
         // policy applies.
-        return CachingStub0.CreatePartDefinition(StandardDictionaryGeneratorStub.CreateDictionary1("PartType", 33554637), IntPtr.Zero, (IntPtr)(void*)(delegate*<ComposablePartDefinition, IEnumerable<ExportDefinition>>)&ExportsDefinitions0.CreateFeatureTogglesExports);
+        return CachingStub0.CreatePartDefinition(StandardDictionaryGeneratorStub.CreateDictionary1("PartType", 33554637), IntPtr.Zero, (IntPtr)(delegate*<ComposablePartDefinition, IEnumerable<ExportDefinition>>)&ExportsDefinitions0.CreateFeatureTogglesExports);
     }
 }
 internal static class ExportsDefinitions0
