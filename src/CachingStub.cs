@@ -136,8 +136,8 @@ public static class CachingStub0
         // the raw pointer back to the exact signature it was taken with; a pointer to a method of
         // any other shape would be called with the wrong arguments.
         return PartDefinitionFactory(metadata,
-            (importsFactory != IntPtr.Zero) ? (Func<ComposablePartDefinition, IEnumerable<ImportDefinition>>)(part => ((delegate*<ComposablePartDefinition, IEnumerable<ImportDefinition>>)importsFactory)(part)) : null,
-            (exportsFactory != IntPtr.Zero) ? (Func<ComposablePartDefinition, IEnumerable<ExportDefinition>>)(part => ((delegate*<ComposablePartDefinition, IEnumerable<ExportDefinition>>)exportsFactory)(part)) : null);
+            (importsFactory != IntPtr.Zero) ? part => ((delegate*<ComposablePartDefinition, IEnumerable<ImportDefinition>>)importsFactory)(part) : null,
+            (exportsFactory != IntPtr.Zero) ? part => ((delegate*<ComposablePartDefinition, IEnumerable<ExportDefinition>>)exportsFactory)(part) : null);
     }
     /// <summary>
     /// The nested Assembly dictionary records the library's location, time stamp and full name.
